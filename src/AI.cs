@@ -340,20 +340,19 @@ public class AI : MonoBehaviour
                         AIPointCount++;
                     }
                 }
-                // This check runs inside the loop per matching point, so the unit can flip while
-                // later points are still being counted.
-                if (AIPointCount == 0)
-                {
-                    if (transform.localScale.x == 1)
-                    {
-                        transform.localScale = new Vector3(-1, 1, 1);
-                    }
-                    else
-                    {
-                        transform.localScale = new Vector3(1, 1, 1);
-                    }
-                }
 
+            }
+        }
+        // Turns only once every point on this level has been counted.
+        if (AIPointCount == 0)
+        {
+            if (transform.localScale.x == 1)
+            {
+                transform.localScale = new Vector3(-1, 1, 1);
+            }
+            else
+            {
+                transform.localScale = new Vector3(1, 1, 1);
             }
         }
     }

@@ -30,6 +30,7 @@ public class Game_GUI : MonoBehaviour {
 		if(Time.timeScale != 0 & gm.isGameOver==false){
 			setHP ();
 			setTimer ();
+			CountDown ();
 			SetKillCount ();
 		}
 	}
