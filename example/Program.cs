@@ -1,4 +1,4 @@
-// The start: plays Unity's part. It loads the first scene, runs one frame, then reads a line a frame:
+// The start: plays Unity's part. It loads the first scene (or the one --scene names), runs one frame, then reads a line a frame:
 // key names held, Object.Method words sent as a button's click, an optional count of frames first.
 // After each line it prints what the screen shows, in text.
 using System;
@@ -10,13 +10,14 @@ using UnityEngine.UI;
 public static class Program {
 
 	public static void Main (string[] args) {
-		int at = Array.IndexOf (args, "--platform");
-		if (at >= 0) {
-			Application.platform = (RuntimePlatform)Enum.Parse (typeof(RuntimePlatform), args[at + 1]);
+		string platform = Option (args, "--platform");
+		if (platform != null) {
+			Application.platform = (RuntimePlatform)Enum.Parse (typeof(RuntimePlatform), platform);
 		}
 		Game.Setup ();
-		Engine.LoadLevel ("LoadGameScene");
+		Engine.LoadLevel (Option (args, "--scene") ?? "LoadGameScene");
 		Engine.Frame ();
+		ShowNewScene ();
 		PrintScreen ();
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
@@ -24,6 +25,12 @@ public static class Program {
 				PrintScreen ();
 			}
 		}
+	}
+
+	/// <summary>The value after that option, as in --platform Android or --scene Scene_Menu (a scene opened to play).</summary>
+	static string Option (string[] args, string name) {
+		int at = Array.IndexOf (args, name);
+		return at >= 0 ? args[at + 1] : null;
 	}
 
 	static bool RunLine (string line) {
@@ -55,8 +62,19 @@ public static class Program {
 		for (int i = 0; i < frames; i++) {
 			Engine.Frame (keys.ToArray ());
 		}
+		ShowNewScene ();
 		return true;
 	}
+
+	/// <summary>A scene loaded at the end of the last frame is shown once its first frame has run, as Unity draws it.</summary>
+	static void ShowNewScene () {
+		if (UnityEngine.Object.FindObjectsOfType<Transform> ().First () != shown) {
+			Engine.Frame ();
+		}
+		shown = UnityEngine.Object.FindObjectsOfType<Transform> ().First ();
+	}
+
+	static Transform shown;
 
 	static void PrintScreen () {
 		Console.WriteLine ("== " + Application.loadedLevelName + ", frame " + Engine.frameCount + (Camera.main == null ? "" : ", camera " + Camera.main.transform.position));
