@@ -39,26 +39,26 @@ public static class Game {
 
 	static void Tutorial () {
 		new GameObject ("MyTutorial").AddComponent<MyTutorial> ();
-		Level (40);
+		Level (80);
 		for (int id = 1; id <= 6; id++) {
 			GameObject unit = MakeUnit (new GameObject ("Unit_" + id), 1);
 			unit.AddComponent<Tutorial_Unit> ().UnitID = id;
-			unit.transform.position = new Vector3 (300 + 60 * id, 25, 0);
+			unit.transform.position = new Vector3 (850 + 60 * id, 25, 0);
 		}
 	}
 
 	static void Street () {
-		Level (50).AddComponent<AI_Master> ();
+		Level (80).AddComponent<AI_Master> ();
 		GameObject platform = new GameObject ("Platform") { tag = "Ground", layer = 13 };
-		platform.transform.position = new Vector3 (400, 90, 0);
+		platform.transform.position = new Vector3 (950, 90, 0);
 		platform.AddComponent<MyPlatform> ();
 		platform.AddComponent<SpriteRenderer> ().sprite = new Sprite ("Platform", new Bounds (Vector3.zero, new Vector3 (120, 10, 0)));
 		Box (platform, 120, 10, false);
-		Point (330, 25, JumpDirection.Right, false);
-		Point (470, 25, JumpDirection.Left, false);
-		Point (450, 110, JumpDirection.Right, true);
-		new GameObject ("JumpPoint_Center").transform.position = new Vector3 (400, 25, 0);
-		foreach (float x in new[] { 80f, 1000f }) {
+		Point (880, 25, JumpDirection.Right, false);
+		Point (1020, 25, JumpDirection.Left, false);
+		Point (1000, 110, JumpDirection.Right, true);
+		new GameObject ("JumpPoint_Center").transform.position = new Vector3 (950, 25, 0);
+		foreach (float x in new[] { 300f, 1400f }) {
 			GameObject born = new GameObject ("BornPoint") { tag = "BronPoint" };
 			born.transform.position = new Vector3 (x, 150, 0);
 			born.AddComponent<MyBornPoint> ();
@@ -78,7 +78,7 @@ public static class Game {
 		gameMaster.AddComponent<GameMaster> ();
 		GameObject player = MakeUnit (new GameObject ("Player"), 1);
 		player.AddComponent<PlayerControll> ();
-		player.transform.position = new Vector3 (250, 25, 0);
+		player.transform.position = new Vector3 (800, 25, 0);
 		GameObject camera = new GameObject ("Main Camera") { tag = "MainCamera" };
 		camera.AddComponent<Camera> ().orthographicSize = 60;
 		camera.transform.position = new Vector3 (0, 35, -10);
@@ -103,7 +103,7 @@ public static class Game {
 	}
 
 	/// <summary>Units: the player, the enemies and the tutorial's demo units.</summary>
-	static GameObject MakeUnit (GameObject go, int team) {
+	static GameObject MakeUnit (GameObject go, int team, int maxHP = 100) {
 		go.tag = "Unit";
 		Animator anim = go.AddComponent<Animator> ();
 		Clip (anim, "Attack_Blade", "Attack", 0.3f, "Attack", "BladeActive", 0.1f, 1);
@@ -126,7 +126,7 @@ public static class Game {
 		unit.JumpForce = 500;
 		unit.Attack_1_ID = 1;
 		unit.Attack_2_ID = 2;
-		unit.maxHP = 100;
+		unit.maxHP = maxHP;
 		unit.maxMP = 100;
 		UnitAction action = go.AddComponent<UnitAction> ();
 		action.Weapon_L_1 = Blank ("Shield");
@@ -153,7 +153,7 @@ public static class Game {
 		Enemy ("Unit_2", 1);
 		GameObject backup = MakeUnit (GameObject.Prefab ("Unit"), 2);
 		backup.AddComponent<AI_Backup> ();
-		backup.transform.position = new Vector3 (300, 25, 0);
+		backup.transform.position = new Vector3 (1000, 25, 0);
 		Resources.Add ("Prefabs/Unit", backup);
 
 		GameObject shadow = GameObject.Prefab ("Shadow");
@@ -175,7 +175,7 @@ public static class Game {
 			Blade ("Blade_" + i, 10, false);
 		}
 		Blade ("Hit", 5, true);
-		Bullet ("Arrow", 10);
+		Bullet ("Arrow", 5);
 		Bullet ("Fire_1_1", 15);
 		GameObject explosion = GameObject.Prefab ("Explosion_1_1");
 		explosion.AddComponent<MyExplosion> ();
@@ -196,7 +196,7 @@ public static class Game {
 	}
 
 	static void Enemy (string name, int unitState) {
-		GameObject enemy = MakeUnit (GameObject.Prefab (name), 2);
+		GameObject enemy = MakeUnit (GameObject.Prefab (name), 2, 30);
 		enemy.AddComponent<AI> ().UnitState = unitState;
 		Resources.Add ("Prefabs/" + name, enemy);
 	}
