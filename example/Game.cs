@@ -60,7 +60,7 @@ public static class Game {
 		new GameObject ("JumpPoint_Center").transform.position = new Vector3 (950, 25, 0);
 		foreach (float x in new[] { 300f, 1400f }) {
 			GameObject born = new GameObject ("BornPoint") { tag = "BronPoint" };
-			born.transform.position = new Vector3 (x, 150, 0);
+			born.transform.position = new Vector3 (x, 60, 0);
 			born.AddComponent<MyBornPoint> ();
 		}
 		GameObject hud = new GameObject ("HUD");

@@ -39,8 +39,8 @@ public class StreetTests : Play {
 		Assert.Same (GameObject.Find ("Player"), Find<GameMaster> ("GameMaster").player);
 		Transform camera = Find<FllowTarget> ("Main Camera").transform;
 		Shadow shadow = Object.FindObjectsOfType<Shadow> ().Single ();
-		Assert.True (shadow.transform.position.y > 100);
-		Frames (51);
+		Assert.True (shadow.transform.position.y > 40);
+		Frames (30);
 		Assert.Equal (Player.transform.position.x, camera.position.x, 0);
 		Assert.Equal (16, shadow.transform.position.y, 1);
 		Frames (16);
