@@ -77,7 +77,7 @@ public static class Program {
 	static Transform shown;
 
 	static void PrintScreen () {
-		Console.WriteLine ("== " + Application.loadedLevelName + ", frame " + Engine.frameCount + (Camera.main == null ? "" : ", camera " + Camera.main.transform.position));
+		Console.WriteLine ("== " + Application.loadedLevelName + ", frame " + Time.frameCount + (Camera.main == null ? "" : ", camera " + Camera.main.transform.position));
 		foreach (GameObject unit in GameObject.FindGameObjectsWithTag ("Unit")) {
 			Animator anim = unit.GetComponent<Animator> ();
 			string state = anim.current != null ? anim.current.name : anim.GetBool ("isDefence") ? "Guard" : anim.GetBool ("isMove") ? "Move" : "Idle";

@@ -13,7 +13,6 @@ namespace UnityEngine {
 		internal static readonly Dictionary<string, Action> levels = new Dictionary<string, Action> ();
 		internal static string levelToLoad;
 		static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>> ();
-		public static int frameCount;
 
 		/// <summary>The build settings: a scene name and the code that builds it.</summary>
 		public static void AddLevel (string name, Action build) {
@@ -45,7 +44,7 @@ namespace UnityEngine {
 				animator.Advance (Time.deltaTime);
 			}
 			Time.time += Time.deltaTime;
-			frameCount++;
+			Time.frameCount++;
 			foreach (var due in destroys.Where (d => d.Value <= Time.time).ToList ()) {
 				destroys.Remove (due);
 				DestroyNow (due.Key);

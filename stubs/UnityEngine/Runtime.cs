@@ -78,6 +78,7 @@ namespace UnityEngine {
 		public static float deltaTime = 0.02f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float time;
+		public static int frameCount;
 	}
 
 	public static class Screen {
