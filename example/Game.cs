@@ -114,9 +114,7 @@ public static class Game {
 		Clip (anim, "Hurt", "Hurt", 0.2f, "Hurt");
 		Clip (anim, "Down", "Down", 10, "Down");
 		go.AddComponent<AudioSource> ();
-		Rigidbody2D body = go.AddComponent<Rigidbody2D> ();
-		body.gravityScale = 60;
-		body.drag = 3;
+		Body (go, 60, 3);
 		Box (go, 16, 30, false);
 		Unit unit = go.AddComponent<Unit> ();
 		unit.TeamID = team;
@@ -160,9 +158,7 @@ public static class Game {
 		shadow.AddComponent<Shadow> ();
 		Clip (shadow.AddComponent<Animator> (), "SetInto", "SetInto", 0.3f, null, "SetInto", 0.3f);
 		shadow.AddComponent<SpriteRenderer> ();
-		Rigidbody2D fall = shadow.AddComponent<Rigidbody2D> ();
-		fall.gravityScale = 60;
-		fall.drag = 3;
+		Body (shadow, 60, 3);
 		Box (shadow, 16, 12, false);
 		Resources.Add ("Prefabs/FX/Shadow", shadow);
 		foreach (string fx in new[] { "Blood_1", "Blood_2", "Dust_1_1" }) {
@@ -219,7 +215,7 @@ public static class Game {
 	static void Bullet (string name, int damage) {
 		GameObject go = GameObject.Prefab (name);
 		go.AddComponent<MyBullet> ().Damage = damage;
-		go.AddComponent<Rigidbody2D> ().gravityScale = 0;
+		Body (go, 0, 0);
 		Box (go, 10, 4, true);
 		Resources.Add ("Prefabs/Bullet/" + name, go);
 	}
@@ -227,6 +223,12 @@ public static class Game {
 	static void Clip (Animator anim, string name, string trigger, float length, string tag, string function = null, float eventTime = 0, int attackID = 0) {
 		anim.clips.Add (new AnimationClip { name = name, trigger = trigger, length = length, tag = tag, functionName = function, eventTime = eventTime,
 			intParameter = attackID == 0 ? null : "Attack_ID", intValue = attackID });
+	}
+
+	static void Body (GameObject go, float gravityScale, float drag) {
+		Rigidbody2D body = go.AddComponent<Rigidbody2D> ();
+		body.gravityScale = gravityScale;
+		body.drag = drag;
 	}
 
 	static BoxCollider2D Box (GameObject go, float width, float height, bool isTrigger) {

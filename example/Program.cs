@@ -1,5 +1,6 @@
-// The start: plays Unity's part. It loads the first scene (or the one --scene names), runs one frame, then reads a line a frame:
-// key names held, Object.Method words sent as a button's click, an optional count of frames first.
+// The start: plays Unity's part. It loads the first scene (or the one --scene names), runs one frame,
+// then reads a line a frame: key names held, Object.Method words sent as a button's click, an optional
+// count of frames first.
 // After each line it prints what the screen shows, in text.
 using System;
 using System.Collections.Generic;

@@ -26,7 +26,7 @@ namespace UnityEngine {
 		}
 
 		public bool IsTag (string tag) {
-			return this.tag != null && this.tag == tag;
+			return this.tag == tag;
 		}
 	}
 

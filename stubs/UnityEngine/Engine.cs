@@ -21,7 +21,7 @@ namespace UnityEngine {
 
 		/// <summary>Replaces the scene with the level of that name at once.</summary>
 		public static void LoadLevel (string name) {
-			foreach (GameObject go in scene.ToList ()) {
+			foreach (GameObject go in scene) {
 				go.inScene = false;
 			}
 			scene.Clear ();
