@@ -392,8 +392,11 @@ public class AI : MonoBehaviour
 
         }
 
-        // TargetAIPoint stays null when no end point exists on this level, and this line then
-        // throws.
+        // With no end point on this level the unit keeps its facing.
+        if (TargetAIPoint == null)
+        {
+            return;
+        }
         if (TargetAIPoint.transform.position.x > transform.position.x)
         {
             transform.localScale = new Vector3(1, 1, 1);
@@ -586,8 +589,8 @@ public class AI : MonoBehaviour
     }
 
     /// <summary>
-    /// Shooter waits 75 steps standing still, then fires once; the first cycle fires immediately
-    /// because both values start at zero.
+    /// Shooter waits 75 steps standing still, then fires once; the first cycle tries at once
+    /// because both values start at zero, and the action delay set at Start refuses that shot.
     /// </summary>
     public void Ranged()
     {
@@ -725,9 +728,9 @@ public class AI : MonoBehaviour
             else if (col.gameObject.name == "Player" & !unitAction.isFreeze)
             {
                 // A player touching from roughly the same height gets hit if the unit already
-                // faces it; a player landing on top makes the unit jump forward to get out from
-                // under.
-                if ((transform.position.y - col.transform.position.y) < 10)
+                // faces it; a player on top of it, or under it, makes the unit jump forward to get
+                // clear.
+                if (Mathf.Abs(transform.position.y - col.transform.position.y) < 10)
                 {
                     unitAction.CancelDefence();
                     if (transform.position.x > target.transform.position.x && transform.localScale.x == -1)

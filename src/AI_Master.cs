@@ -70,15 +70,16 @@ public class AI_Master : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Picks random BronPoint objects until one is more than 200 units from the player. If no point
-	/// qualifies, this loop never ends, and with no points at all the index is out of range.
+	/// Looks at each BronPoint once, from a random one on, for one more than 200 units from the
+	/// player; null when no point qualifies.
 	/// </summary>
 	Transform FindBronPoint(){
 		GameObject[] points = GameObject.FindGameObjectsWithTag ("BronPoint");
 		Transform BronPoint = null;
 		print ("BronPoint count: " + points.Length);
-		while (BronPoint == null){
-			int pointNumber = Random.Range(0,points.Length);
+		int firstNumber = Random.Range(0,points.Length);
+		for (int i = 0; BronPoint == null & i < points.Length; i++){
+			int pointNumber = (firstNumber + i) % points.Length;
 			if(Vector3.Distance(gameMaster.player.transform.position, points[pointNumber].transform.position) > 200){
 				BronPoint = points[pointNumber].transform;
 			}
@@ -86,6 +87,9 @@ public class AI_Master : MonoBehaviour {
 		return BronPoint;
 	}
 	void AddUnitToScene(Transform bronPoint){
+		if(bronPoint == null){
+			return;
+		}
 		// The enemy is not created here. The Shadow effect receives the prefab, and its "SetInto"
 		// animation brings the unit in.
 		GameObject shadow = Instantiate (Resources.Load("Prefabs/FX/Shadow"), bronPoint.position, Quaternion.identity) as GameObject;
@@ -94,15 +98,15 @@ public class AI_Master : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only enemies with UnitState 0 can start the closest slot. Units that lose the comparison are
-	/// set back to state 0, and the final winner gets state 1.
+	/// Only live enemies with UnitState 0 are compared. Units that lose the comparison are set back
+	/// to state 0, and the final winner gets state 1.
 	/// </summary>
 	public void AI_TeamController(){
 		AllUnit = GameObject.FindGameObjectsWithTag ("Unit");
 		GameObject ClosestUnit = null;
 		foreach (GameObject unit in AllUnit) {
 			//活著&&是AI
-			if(unit.GetComponent<AI>() != null & !unit.GetComponent<UnitAction>().isDown){
+			if(unit.GetComponent<AI>() != null && !unit.GetComponent<UnitAction>().isDown && unit.GetComponent<AI>().UnitState == 0){
 				//沒有Closet
 				if(ClosestUnit == null){
 					if(unit.GetComponent<AI>().UnitState == 0){
@@ -160,8 +164,9 @@ public class AI_Master : MonoBehaviour {
 					unit.GetComponent<AI>().AI_State = 2;
 				}
 			}
-			if(rangeNum <= 0){
-				GameObject shadow = Instantiate (Resources.Load("Prefabs/FX/Shadow"), FindBronPoint().position, Quaternion.identity) as GameObject;
+			Transform bronPoint = rangeNum <= 0 ? FindBronPoint() : null;
+			if(bronPoint != null){
+				GameObject shadow = Instantiate (Resources.Load("Prefabs/FX/Shadow"), bronPoint.position, Quaternion.identity) as GameObject;
 				shadow.GetComponent<Shadow>().unitObject = Resources.Load("Prefabs/Unit_2") as GameObject;
 				shadow.GetComponent<Animator>().SetTrigger("SetInto");
 			}

@@ -48,7 +48,7 @@ public class FllowTarget : MonoBehaviour {
 	void Start()
 	{
 	
-		if (transform.position.x < cameraWidth) {
+		if (character.position.x < cameraWidth) {
 			// cameraHeight is still zero here because Update has not run yet.
 			transform.position = new Vector3(cameraWidth,cameraHeight,-10);
 		}

@@ -168,7 +168,7 @@ public class MyBlade : MonoBehaviour{
 					}else{
 
 						// isHit breaks the guard: the target loses its block, is stunned for
-						// double delay and pushed back 250.
+						// three times the delay and pushed back 250.
 						if (isHit) {
 							col.gameObject.GetComponent<UnitAction> ().ActionDelayTimer += TimeDelay*2;
 
@@ -180,7 +180,7 @@ public class MyBlade : MonoBehaviour{
 								col.gameObject.GetComponent<UnitAction> ().ActionDelayTimer += TimeDelay;
 							} else {
 								col.gameObject.rigidbody2D.velocity = new Vector2 (250, 10);
-
+								col.gameObject.GetComponent<UnitAction> ().ActionDelayTimer += TimeDelay;
 							}
 						} else {
                             // Without isHit the block holds and both sides bounce 150 apart.

@@ -96,7 +96,7 @@ public class PlayerControll : MonoBehaviour {
 		if(Input.GetKeyUp(KeyCode.A)||Input.GetKeyUp(KeyCode.D)
 		   ||Input.GetKeyUp(KeyCode.W)||Input.GetKeyUp(KeyCode.S)
 		   ||Input.GetKeyUp(KeyCode.LeftArrow)||Input.GetKeyUp(KeyCode.RightArrow)
-		   ||Input.GetKeyUp(KeyCode.UpArrow)||Input.GetKey(KeyCode.DownArrow)){
+		   ||Input.GetKeyUp(KeyCode.UpArrow)||Input.GetKeyUp(KeyCode.DownArrow)){
 			anim.SetBool("isMove", false);
 		}
 	}

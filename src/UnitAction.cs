@@ -253,11 +253,13 @@ public class UnitAction : MonoBehaviour {
 	}
 
 	public void Attack_2 () {
-		anim.SetInteger ("Attack_ID", 3);
-		anim.SetTrigger ("Attack");
-		//play sound
-		soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
-		anim.SetBool("isMove", false);
+		if (ActionDelayTimer == 0) {
+			anim.SetInteger ("Attack_ID", 3);
+			anim.SetTrigger ("Attack");
+			//play sound
+			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
+			anim.SetBool("isMove", false);
+		}
 	}
 	
 	public void Attack_3 () {

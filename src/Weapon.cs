@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Pushes anything it touches that is not tagged Ground.
+/// Pushes anything it touches that has a 2D rigidbody and is not tagged Ground.
 /// </summary>
 public class Weapon : MonoBehaviour {
 
@@ -14,7 +14,7 @@ public class Weapon : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D (Collider2D col) {
-		if (col.tag != "Ground") {
+		if (col.tag != "Ground" && col.gameObject.rigidbody2D != null) {
 			print (col.gameObject.name);
 			Vector2 force = new Vector2 (200, 0);
 			// Always pushes toward +x, whichever way the weapon faces.

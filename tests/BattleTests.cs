@@ -73,8 +73,7 @@ public class BattleTests : Play {
 		Frames (125);
 		var enemies = GameObject.FindGameObjectsWithTag ("Unit").Where (u => u.GetComponent<AI> () != null).ToList ();
 		Assert.Equal (new[] { "Unit_2(Clone)", "unit_1(Clone)" }, enemies.Select (u => u.name).OrderBy (n => n, System.StringComparer.Ordinal));
-		System.Func<GameObject, float> distance = u => Vector3.Distance (u.transform.position, Player.transform.position);
-		Assert.Equal (enemies.Min (distance), distance (enemies.Single (u => u.GetComponent<AI> ().AI_State == 1)));
+		Assert.Equal (new[] { 2, 1 }, enemies.OrderBy (u => u.name, System.StringComparer.Ordinal).Select (u => u.GetComponent<AI> ().AI_State));
 	}
 
 	[Fact]
@@ -228,6 +227,23 @@ public class BattleTests : Play {
 	}
 
 	[Fact]
+	public void ASearchingUnitAboveThePlayerKeepsItsFacingWhenItsLevelHasNoEndPoint () {
+		Load ("Street_1");
+		ClearEnemies ();
+		foreach (var point in GameObject.FindGameObjectsWithTag ("AI_Point").Where (p => p.GetComponent<AI_Point> ().isEnd)) {
+			Object.DestroyImmediate (point);
+		}
+		var enemy = Spawn ("Prefabs/unit_1", At (450));
+		Put (enemy, At (450), 110);
+		enemy.transform.localScale = new Vector3 (-1, 1, 1);
+		enemy.GetComponent<AI> ().AI_State = 1;
+		enemy.ActionDelayTimer = 50;
+		Frames (70);
+		Assert.Equal (2, enemy.unitHeight);
+		Assert.Equal (-1, enemy.transform.localScale.x);
+	}
+
+	[Fact]
 	public void AnEnemyHitsThePlayerWhoTouchesItsFront () {
 		Load ("Street_1");
 		ClearEnemies ();
@@ -253,19 +269,27 @@ public class BattleTests : Play {
 		units[0].GetComponent<UnitAction> ().isDown = true;
 		Waves.Check_GmaeState ();
 		Assert.Equal (new[] { "unit_1" }, Shadows ());
+		foreach (var point in GameObject.FindGameObjectsWithTag ("BronPoint")) {
+			Object.DestroyImmediate (point);
+		}
+		units[1].GetComponent<UnitAction> ().isDown = true;
+		Waves.Check_GmaeState ();
+		Waves.AI_RangeUnitCount ();
+		Assert.Equal (new[] { "unit_1" }, Shadows ());
 	}
 
 	[Fact]
 	public void TheClosestLiveMeleeEnemyIsSentToAttack () {
 		Load ("Street_1");
 		ClearEnemies ();
+		var far = Enemy ("Prefabs/unit_1", At (600));
 		var ranged = Enemy ("Prefabs/Unit_2", At (260));
+		ranged.AI_State = 2;
 		var down = Enemy ("Prefabs/unit_1", At (270));
 		down.GetComponent<UnitAction> ().isDown = true;
-		var far = Enemy ("Prefabs/unit_1", At (600));
 		var near = Enemy ("Prefabs/unit_1", At (350));
 		Waves.AI_TeamController ();
-		Assert.Equal (new[] { 0, 0, 0, 1 }, new[] { ranged, down, far, near }.Select (ai => ai.AI_State));
+		Assert.Equal (new[] { 2, 0, 0, 1 }, new[] { ranged, down, far, near }.Select (ai => ai.AI_State));
 	}
 
 	[Fact]
