@@ -109,9 +109,7 @@ public class AI_Master : MonoBehaviour {
 			if(unit.GetComponent<AI>() != null && !unit.GetComponent<UnitAction>().isDown && unit.GetComponent<AI>().UnitState == 0){
 				//沒有Closet
 				if(ClosestUnit == null){
-					if(unit.GetComponent<AI>().UnitState == 0){
-						ClosestUnit = unit;
-					}
+					ClosestUnit = unit;
 					print ("NO Closest Unit");
 				}
 				//可比較Distance
