@@ -23,17 +23,17 @@ public class AI : MonoBehaviour
     private int Timer_Ranged_1;
     private int Timer_Ranged_2;
 
-    private int Random_Standy_1;
-    private int Random_Standy_2;
-    private int Random_Standy_3;
+    private int Random_StandBy_1;
+    private int Random_StandBy_2;
+    private int Random_StandBy_3;
     private int Random_Attack_1;
     private int Random_Attack_2;
     private int Random_Attack_3;
     private int Random_Attack_4;
     private int Random_Ranged_1;
     private int Random_Ranged_2;
-    private bool Bool_Standy_1;
-    private bool Bool_Standy_2;
+    private bool Bool_StandBy_1;
+    private bool Bool_StandBy_2;
     private bool Bool_Attack_1;
     private bool Bool_Search_1;
 
@@ -241,14 +241,14 @@ public class AI : MonoBehaviour
     {
         // Every 50 to 299 steps the guard toggles between blocking and not blocking; only
         // UnitState 0 ever raises its guard.
-        if (Timer_StandBy_1 < Random_Standy_1)
+        if (Timer_StandBy_1 < Random_StandBy_1)
         {
             Timer_StandBy_1 += 1;
         }
         else
         {
             Timer_StandBy_1 = 0;
-            Random_Standy_1 = UnityEngine.Random.Range(50, 300);
+            Random_StandBy_1 = UnityEngine.Random.Range(50, 300);
 
             if (anim.GetBool("isDefence"))
             {
@@ -264,10 +264,10 @@ public class AI : MonoBehaviour
 
         }
 
-        // Walk phase of Random_Standy_3 steps, then pause phase of Random_Standy_2 steps, then
+        // Walk phase of Random_StandBy_3 steps, then pause phase of Random_StandBy_2 steps, then
         // both are rerolled and the patrol direction flips. All start at zero, so the first call
         // goes straight to the reroll.
-        if (Timer_StandBy_3 < Random_Standy_3)
+        if (Timer_StandBy_3 < Random_StandBy_3)
         {
             Timer_StandBy_3++;
 
@@ -284,7 +284,7 @@ public class AI : MonoBehaviour
                     unitAction.MoveRight();
                 }
             }
-            else if (Bool_Standy_1)
+            else if (Bool_StandBy_1)
             {
                 unitAction.MoveRight();
             }
@@ -293,7 +293,7 @@ public class AI : MonoBehaviour
                 unitAction.MoveLeft();
             }
         }
-        else if (Timer_StandBy_2 < Random_Standy_2)
+        else if (Timer_StandBy_2 < Random_StandBy_2)
         {
             Timer_StandBy_2++;
             unitAction.StopMoving();
@@ -301,12 +301,12 @@ public class AI : MonoBehaviour
         else
         {
             Timer_StandBy_2 = 0;
-            Random_Standy_2 = UnityEngine.Random.Range(50, 500);
+            Random_StandBy_2 = UnityEngine.Random.Range(50, 500);
 
             Timer_StandBy_3 = 0;
-            Random_Standy_3 = UnityEngine.Random.Range(10, 40);
+            Random_StandBy_3 = UnityEngine.Random.Range(10, 40);
 
-            Bool_Standy_1 = !Bool_Standy_1;
+            Bool_StandBy_1 = !Bool_StandBy_1;
 
         }
 
@@ -646,7 +646,7 @@ public class AI : MonoBehaviour
         ActionState = (int)Actions.Down;
         // The body is removed 10 seconds later so the down animation can play first.
         Destroy(gameObject, 10);
-        am.Check_GmaeState();
+        am.Check_GameState();
         print("AI_Down!!!");
         gm.AddKillCount();
     }

@@ -151,7 +151,7 @@ public class AI_Backup : MonoBehaviour
 
     }
 
-    public void Pasuse()
+    public void Pause()
     {
 
     }
@@ -166,7 +166,7 @@ public class AI_Backup : MonoBehaviour
 
     }
 
-    private void FindTatrget()
+    private void FindTarget()
     {
 
     }

@@ -32,7 +32,7 @@ public class AI_Master : MonoBehaviour {
 		}
 		else{
 			timer = 0;
-			Check_GmaeState ();
+			Check_GameState ();
 			AI_RangeUnitCount();
 			// The closest enemy is picked again only when no live enemy is in the attacking state.
 			if(AI_AttackCount() <= 0){
@@ -40,7 +40,7 @@ public class AI_Master : MonoBehaviour {
 			}
 		}
 	}
-	public void Check_GmaeState(){
+	public void Check_GameState(){
 		SurvialCount = 0;
 		AllUnit = GameObject.FindGameObjectsWithTag ("Unit");
 		foreach (GameObject unit in AllUnit) {

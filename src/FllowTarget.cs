@@ -13,7 +13,7 @@ public class FllowTarget : MonoBehaviour {
 
 	private Vector3 cameraVelocity = Vector3.zero;
 	private Camera mainCamera;
-	private Vector3 cameraPostion;
+	private Vector3 cameraPosition;
 
 	private Animator anim;
 
@@ -82,15 +82,15 @@ public class FllowTarget : MonoBehaviour {
 		// Within the edges the camera tracks the player's x; near an edge it holds its x and only
 		// eases its height.
 		if (character.position.x > cameraWidth && character.position.x < (groundWidth - cameraWidth)) {
-			cameraPostion = new Vector3 (character.position.x, cameraHeight, -10);
-			transform.position = Vector3.SmoothDamp (transform.position, cameraPostion, ref cameraVelocity, 0.1f);		
+			cameraPosition = new Vector3 (character.position.x, cameraHeight, -10);
+			transform.position = Vector3.SmoothDamp (transform.position, cameraPosition, ref cameraVelocity, 0.1f);		
 	
 
 
 
 		} else {
-			cameraPostion = new Vector3 (transform.position.x, cameraHeight, -10);
-			transform.position = Vector3.SmoothDamp (transform.position, cameraPostion, ref cameraVelocity, 0.1f);		
+			cameraPosition = new Vector3 (transform.position.x, cameraHeight, -10);
+			transform.position = Vector3.SmoothDamp (transform.position, cameraPosition, ref cameraVelocity, 0.1f);		
 		}
 
 	}

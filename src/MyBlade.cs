@@ -16,7 +16,7 @@ public class MyBlade : MonoBehaviour{
 
     GameObject UnitObject;
 	Unit unit;
-	AudioSource soudnEffect;	
+	AudioSource soundEffect;	
 	Animator anim;
 	UnitAction unitAction;
 
@@ -36,7 +36,7 @@ public class MyBlade : MonoBehaviour{
 	public void SetBlade (GameObject obj) {		
 		UnitObject = obj;
 		unit = UnitObject.GetComponent<Unit> ();
-		soudnEffect = UnitObject.GetComponent<AudioSource> ();
+		soundEffect = UnitObject.GetComponent<AudioSource> ();
 		anim = UnitObject.GetComponent<Animator> ();
 		unitAction = UnitObject.GetComponent<UnitAction> ();
 
@@ -108,52 +108,52 @@ public class MyBlade : MonoBehaviour{
 
         bool isAttack1 = true;
 
-        bool isBeAttack1 = false;
+        bool isTargetHit = false;
 
-		AnimatorStateInfo animationState_1 = col.gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
-		AnimatorStateInfo animationState_2 = UnitObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+		AnimatorStateInfo targetState = col.gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
+		AnimatorStateInfo wielderState = UnitObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
        
-		if(animationState_1.IsTag("Attack"))
+		if(targetState.IsTag("Attack"))
 		{
 			print("Blade Hit!!!!!!!!");
 			print(UnitObject.name + "Attack-> " + col.gameObject.name);
-			print(col.gameObject.name + " time: " + animationState_1.normalizedTime);
-			print(UnitObject.name + " time: " + animationState_2.normalizedTime);
+			print(col.gameObject.name + " time: " + targetState.normalizedTime);
+			print(UnitObject.name + " time: " + wielderState.normalizedTime);
 
-			if(animationState_1.normalizedTime == 0){
+			if(targetState.normalizedTime == 0){
 				print(col.gameObject.name + " is freeze");
 			}
 			
-			if(animationState_2.normalizedTime == 0){
+			if(wielderState.normalizedTime == 0){
 				print(UnitObject.name + " is freeze");
 			}
 			
 			
             // The target is hit only when its attack started later, e.g. target 0.3 vs wielder 0.6
             // lands the hit; equal times hit nobody.
-            if (animationState_1.normalizedTime < animationState_2.normalizedTime)
+            if (targetState.normalizedTime < wielderState.normalizedTime)
                {                   
-				  isBeAttack1 = true;
+				  isTargetHit = true;
 			   }
-			   else if(animationState_1.normalizedTime== animationState_2.normalizedTime)
+			   else if(targetState.normalizedTime== wielderState.normalizedTime)
 			   {                   
                   print("is Bug_2!!!!!");
 			   }
 			   else
 			   {
-				   isBeAttack1 = false;
+				   isTargetHit = false;
                    print("is Bug_3!!!!!");
 			   }
 
 		}else{
 
 			// A target not attacking is always open to the hit.
-			isBeAttack1 = true;
+			isTargetHit = true;
 		}
 
 		// Same team, a losing trade, or a downed wielder cancel the hit; & evaluates every
 		// operand, so GetComponent calls run even when the team check already failed.
-		if (!(col.gameObject.GetComponent<Unit> ().TeamID == unit.TeamID) & isBeAttack1 == isAttack1 & !UnitObject.GetComponent<UnitAction>().isDown) {
+		if (!(col.gameObject.GetComponent<Unit> ().TeamID == unit.TeamID) & isTargetHit == isAttack1 & !UnitObject.GetComponent<UnitAction>().isDown) {
 						
 			if(col.gameObject.GetComponent<UnitAction>().anim.GetBool("isDefence")){
 
@@ -196,7 +196,7 @@ public class MyBlade : MonoBehaviour{
                             }
 						}
 
-							soudnEffect.PlayOneShot(audio_2 as AudioClip, 1F);
+							soundEffect.PlayOneShot(audio_2 as AudioClip, 1F);
 
 					}
 
@@ -225,7 +225,7 @@ public class MyBlade : MonoBehaviour{
 			PushForce = new Vector2 (PushForce_X, PushForce_Y);
 		}
 		        
-		soudnEffect.PlayOneShot (audio_1 as AudioClip, 1F);
+		soundEffect.PlayOneShot (audio_1 as AudioClip, 1F);
         
 		col.gameObject.rigidbody2D.velocity = PushForce;
 		col.gameObject.GetComponent<UnitAction>().Hurt ();

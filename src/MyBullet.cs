@@ -43,10 +43,10 @@ public class MyBullet : MonoBehaviour {
 
             // Destroy is deferred to frame end, so the rest of this method still runs.
             Destroy(this.gameObject, 0);
-			GameObject bloodPrefab = Instantiate (Resources.Load("Prefabs/FX/Dust_1_1"), 
+			GameObject dustPrefab = Instantiate (Resources.Load("Prefabs/FX/Dust_1_1"), 
 			                                      new Vector3(this.transform.position.x+2,this.transform.position.y+0.1f,this.transform.position.z),
 			                                      Quaternion.Euler(0,0,0)) as GameObject;
-			Destroy (bloodPrefab,0.65f);
+			Destroy (dustPrefab,0.65f);
             if (col.gameObject.GetComponent<Animator>().GetBool("isDefence"))
             {
                 // Facing is taken from localScale.y here, not x; a blocking target facing the

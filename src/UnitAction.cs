@@ -8,7 +8,7 @@ public class UnitAction : MonoBehaviour {
 	
 	public Animator anim;
 	private GameMaster gm;
-	private AudioSource soudnEffect;
+	private AudioSource soundEffect;
 	private Unit unit;
 
 	//Regist Action
@@ -52,7 +52,7 @@ public class UnitAction : MonoBehaviour {
 		gm = GameObject.Find("GameMaster").GetComponent<GameMaster>();
 		anim = GetComponent<Animator> ();
 		unit = GetComponent <Unit>();
-		soudnEffect = GetComponent <AudioSource>();
+		soundEffect = GetComponent <AudioSource>();
 		//Load UI Component
 		HP_UI = transform.Find("UI/HP").gameObject.GetComponent<UnityEngine.UI.Slider>();
 		LastAttackID = 1;
@@ -148,7 +148,7 @@ public class UnitAction : MonoBehaviour {
 		// The single & evaluates both sides, which makes no difference for these plain fields.
 		if (EnableJump == true & ActionDelayTimer == 0) {
 			//Sound
-			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
+			soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
 			//Movement
 			Vector2 MovementActionForce = new Vector2 (rigidbody2D.velocity.x, unit.JumpForce);
 			rigidbody2D.velocity = MovementActionForce;
@@ -160,7 +160,7 @@ public class UnitAction : MonoBehaviour {
 		
 		if (EnableJump == true & ActionDelayTimer == 0) {
 			//Sound
-			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
+			soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
 			//Movement
 			Vector2 MovementActionForce = new Vector2 (100f, unit.JumpForce);
 			rigidbody2D.velocity = MovementActionForce;
@@ -172,7 +172,7 @@ public class UnitAction : MonoBehaviour {
 		
 		if (EnableJump == true & ActionDelayTimer == 0) {
 			//Sound
-			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
+			soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/j001"), 3);
 			//Movement
 			Vector2 MovementActionForce = new Vector2 (-100f, unit.JumpForce);
 			rigidbody2D.velocity = MovementActionForce;
@@ -246,7 +246,7 @@ public class UnitAction : MonoBehaviour {
 			}
 			anim.SetTrigger ("Attack");
 			//play sound
-			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
+			soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
 
 			anim.SetBool("isMove", false);
 		}
@@ -257,7 +257,7 @@ public class UnitAction : MonoBehaviour {
 			anim.SetInteger ("Attack_ID", 3);
 			anim.SetTrigger ("Attack");
 			//play sound
-			soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
+			soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/a_s_1"), 1);
 			anim.SetBool("isMove", false);
 		}
 	}
@@ -280,7 +280,7 @@ public class UnitAction : MonoBehaviour {
 	}
 
 	public void BowFire() {
-		soudnEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/arrow_f"), 1);
+		soundEffect.PlayOneShot((AudioClip)Resources.Load ("Audio/arrow_f"), 1);
 
 		
 		// An exact comparison with -1, so only the left-facing scale set by MoveLeft fires left.

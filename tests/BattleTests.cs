@@ -260,20 +260,20 @@ public class BattleTests : Play {
 		Load ("Street_1");
 		ClearEnemies ();
 		Gm.KillCount = 1;
-		Waves.Check_GmaeState ();
+		Waves.Check_GameState ();
 		Assert.Empty (Shadows ());
 		Gm.KillCount = 12;
 		var units = Enumerable.Range (0, 5).Select (i => Enemy ("Prefabs/unit_1", 600 + 50 * i)).ToList ();
-		Waves.Check_GmaeState ();
+		Waves.Check_GameState ();
 		Assert.Empty (Shadows ());
 		units[0].GetComponent<UnitAction> ().isDown = true;
-		Waves.Check_GmaeState ();
+		Waves.Check_GameState ();
 		Assert.Equal (new[] { "unit_1" }, Shadows ());
 		foreach (var point in GameObject.FindGameObjectsWithTag ("BronPoint")) {
 			Object.DestroyImmediate (point);
 		}
 		units[1].GetComponent<UnitAction> ().isDown = true;
-		Waves.Check_GmaeState ();
+		Waves.Check_GameState ();
 		Waves.AI_RangeUnitCount ();
 		Assert.Equal (new[] { "unit_1" }, Shadows ());
 	}
