@@ -362,14 +362,11 @@ public class AI : MonoBehaviour
     /// </summary>
     void FaceToAIPoint_End()
     {
-        bool TargetBool = true;
-
-
         GameObject TargetAIPoint = null;
         GameObject[] AIPoint = GameObject.FindGameObjectsWithTag("AI_Point");
         foreach (GameObject AiPoint in AIPoint)
         {
-            if (AiPoint.GetComponent<AI_Point>().unitHeight == unitAction.unitHeight && AiPoint.GetComponent<AI_Point>().isEnd == TargetBool)
+            if (AiPoint.GetComponent<AI_Point>().unitHeight == unitAction.unitHeight && AiPoint.GetComponent<AI_Point>().isEnd)
             {
                 if (TargetAIPoint == null)
                 {
@@ -414,11 +411,8 @@ public class AI : MonoBehaviour
     /// </summary>
     public void Search()
     {
-        bool BoolType_1 = true;
-
-
         // Nothing happens while airborne, so direction is only chosen on the ground.
-        if ((unitAction.unitHeight < target.GetComponent<UnitAction>().unitHeight) & (unitAction.OnGround == BoolType_1))
+        if ((unitAction.unitHeight < target.GetComponent<UnitAction>().unitHeight) & unitAction.OnGround)
         {
             if (Timer_Search_1 < 60)
             {
@@ -440,7 +434,7 @@ public class AI : MonoBehaviour
         }
 
 
-        else if ((unitAction.unitHeight == target.GetComponent<UnitAction>().unitHeight) & (unitAction.OnGround == BoolType_1))
+        else if ((unitAction.unitHeight == target.GetComponent<UnitAction>().unitHeight) & unitAction.OnGround)
         {
             if (transform.position.x > target.transform.position.x)
             {
@@ -455,7 +449,7 @@ public class AI : MonoBehaviour
         }
 
 
-        else if ((unitAction.unitHeight > target.GetComponent<UnitAction>().unitHeight) & (unitAction.OnGround == BoolType_1))
+        else if ((unitAction.unitHeight > target.GetComponent<UnitAction>().unitHeight) & unitAction.OnGround)
         {
             if (Timer_Search_1 < 60)
             {
@@ -522,8 +516,7 @@ public class AI : MonoBehaviour
             // excludes the top, and the boundaries use <=, so attack gets one extra value.
             int RateTotal = Rate_Attack + Rate_Hit + Rate_Defence + Rate_Jump;
 
-            int RateMin = 0;
-            int RateVal = UnityEngine.Random.Range(RateMin, RateTotal);
+            int RateVal = UnityEngine.Random.Range(0, RateTotal);
             if (RateVal <= Rate_Attack)
             {
                 unitAction.CancelDefence();

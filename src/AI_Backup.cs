@@ -79,7 +79,6 @@ public class AI_Backup : MonoBehaviour
         ActionState = 2;
 
         AiTarget = GameObject.Find("Player");
-        GameObject AI_Master = GameObject.Find("AI_Master");
     }
 
     // Update is called once per frame
@@ -277,9 +276,7 @@ public class AI_Backup : MonoBehaviour
     /// </summary>
     void MoveToTarget(Transform target, int targetDistance)
     {
-        bool BoolType_1 = true;
-
-        if (unitAction.OnGround == BoolType_1 & !unitAction.isFreeze)
+        if (unitAction.OnGround & !unitAction.isFreeze)
         {
             if (Vector3.Distance(target.transform.position, transform.position) >= targetDistance)
             {
@@ -335,9 +332,7 @@ public class AI_Backup : MonoBehaviour
     /// </summary>
     void Alert()
     {
-        bool BoolType_1 = true;
-
-        if (unitAction.OnGround == BoolType_1 & !unitAction.isFreeze)
+        if (unitAction.OnGround & !unitAction.isFreeze)
         {
 
             SetDefence();
@@ -529,8 +524,6 @@ public class AI_Backup : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D col)
     {
-        bool BoolType_1 = true;
-
         if (col.tag == "AI_Point")
         {
             switch (ActionState)
@@ -550,7 +543,7 @@ public class AI_Backup : MonoBehaviour
                             unitAction.JumpUp();
                         }
                     }
-                    else if (col.gameObject.GetComponent<AI_Point>().isEnd == BoolType_1 & inAlertDistance == BoolType_1)
+                    else if (col.gameObject.GetComponent<AI_Point>().isEnd & inAlertDistance)
                     {
                         LastJumpPoint = col.gameObject.transform;
 

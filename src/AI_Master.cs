@@ -134,7 +134,6 @@ public class AI_Master : MonoBehaviour {
 	public int AI_AttackCount(){
 		int attackNum = 0;
 		AllUnit = GameObject.FindGameObjectsWithTag ("Unit");
-		GameObject ClosestUnit = null;
 		foreach (GameObject unit in AllUnit) {
 			//活著&&是AI&&戰鬥狀態
 			if(unit.GetComponent<AI>() != null & !unit.GetComponent<UnitAction>().isDown){
@@ -151,7 +150,6 @@ public class AI_Master : MonoBehaviour {
 		if(gameMaster.KillCount%3== 0){
 			int rangeNum = 0;
 			AllUnit = GameObject.FindGameObjectsWithTag ("Unit");
-			GameObject ClosestUnit = null;
 			//抓遠距離的單位
 			foreach (GameObject unit in AllUnit) {
 				//活著&&是AI&&遠戰

@@ -67,7 +67,7 @@ public class GameMaster : MonoBehaviour {
 	}
 	public void SetGameOver(){
 		isGameOver = true;
-		GameObject GameOver = Instantiate (Resources.Load ("Prefabs/System/GameOver_Layer"))as GameObject;
+		Instantiate (Resources.Load ("Prefabs/System/GameOver_Layer"));
 	}
 	public void AddKillCount(){
 		KillCount+=1;

@@ -15,7 +15,6 @@ public class GameOver : MonoBehaviour {
 		// The KongregateAPI component must be on this same object, or the score upload below has
 		// nothing to call.
 		KongregateAPI kapi = (KongregateAPI)GetComponent ("KongregateAPI");
-		string t = "Text";
 		string killString = "KILLS:" + gameMaster.KillCount;
 		string bestString;
 		int bestScore;

@@ -59,8 +59,7 @@ public class Game_GUI : MonoBehaviour {
 		}
 	}
 	void SetKillCount(){
-		var kills = "Kills:" + gm.KillCount;
-		killCount.text =  kills;
+		killCount.text = "Kills:" + gm.KillCount;
 	}
 	/// <summary>
 	/// Takes one second off every 61 calls. At 0, it ends the game once and moves to -1, which

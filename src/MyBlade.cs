@@ -106,8 +106,6 @@ public class MyBlade : MonoBehaviour{
 	/// </summary>
 	void CheckTarget(Collider2D col){
 
-        bool isAttack1 = true;
-
         bool isTargetHit = false;
 
 		AnimatorStateInfo targetState = col.gameObject.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
@@ -153,7 +151,7 @@ public class MyBlade : MonoBehaviour{
 
 		// Same team, a losing trade, or a downed wielder cancel the hit; & evaluates every
 		// operand, so GetComponent calls run even when the team check already failed.
-		if (!(col.gameObject.GetComponent<Unit> ().TeamID == unit.TeamID) & isTargetHit == isAttack1 & !UnitObject.GetComponent<UnitAction>().isDown) {
+		if (!(col.gameObject.GetComponent<Unit> ().TeamID == unit.TeamID) & isTargetHit & !UnitObject.GetComponent<UnitAction>().isDown) {
 						
 			if(col.gameObject.GetComponent<UnitAction>().anim.GetBool("isDefence")){
 
@@ -231,9 +229,7 @@ public class MyBlade : MonoBehaviour{
 		col.gameObject.GetComponent<UnitAction>().Hurt ();
 		
 		// Random.Range with ints excludes the upper bound, so only Blood_1 and Blood_2 are picked.
-		GameObject BloodPrefab = Instantiate (Resources.Load ("Prefabs/FX/Blood_" + Random.Range (1, 3)), 
-		                                      new Vector3 (col.transform.position.x, col.transform.position.y, col.transform.position.z),
-		                                      Quaternion.Euler (0, 0, 0)) as GameObject;
+		GameObject BloodPrefab = Instantiate (Resources.Load ("Prefabs/FX/Blood_" + Random.Range (1, 3)), col.transform.position, Quaternion.identity) as GameObject;
 		BloodPrefab.transform.parent = col.transform;		
 		Destroy(BloodPrefab,0.3f);
 	}

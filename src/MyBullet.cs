@@ -45,7 +45,7 @@ public class MyBullet : MonoBehaviour {
             Destroy(this.gameObject, 0);
 			GameObject dustPrefab = Instantiate (Resources.Load("Prefabs/FX/Dust_1_1"), 
 			                                      new Vector3(this.transform.position.x+2,this.transform.position.y+0.1f,this.transform.position.z),
-			                                      Quaternion.Euler(0,0,0)) as GameObject;
+			                                      Quaternion.identity) as GameObject;
 			Destroy (dustPrefab,0.65f);
             if (col.gameObject.GetComponent<Animator>().GetBool("isDefence"))
             {

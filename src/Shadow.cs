@@ -29,8 +29,8 @@ public class Shadow : MonoBehaviour {
 	/// itself.
 	/// </summary>
 	void AddUnitToScene () {
-		GameObject myUnit = Instantiate ((Object)unitObject, new Vector3 (transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler (0f, 0f, 0f)) as GameObject;
-		Destroy ((Object)gameObject, 0f);
+		Instantiate (unitObject, transform.position, Quaternion.identity);
+		Destroy (gameObject, 0f);
 	}
 
 	void SetInto () {

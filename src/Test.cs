@@ -16,7 +16,7 @@ public class Test : MonoBehaviour {
 	/// </summary>
 	void OnCollisionEnter2D (Collision2D col) {
 		if (col.gameObject.tag == "Unit") {
-			GameObject myExplosion = Instantiate (Resources.Load ("Prefabs/Bullet/Explosion_1_1"), new Vector3 (transform.position.x, transform.position.y, transform.position.z), Quaternion.Euler (0f, 0f, 0f)) as GameObject;
+			Instantiate (Resources.Load ("Prefabs/Bullet/Explosion_1_1"), transform.position, Quaternion.identity);
 		}
 	}
 }

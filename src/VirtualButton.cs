@@ -137,8 +137,7 @@ public class VirtualButton : MonoBehaviour {
 	/// The pause button instantiates the Unit prefab.
 	/// </summary>
 	public void Pause () {
-		GameObject myUnit = Resources.Load ("Prefabs/Unit") as GameObject;
-		Instantiate (myUnit);
+		Instantiate (Resources.Load ("Prefabs/Unit"));
 	}
 
 	public void Attack_Down () {
