@@ -75,8 +75,7 @@ public class AI_Backup : MonoBehaviour
         AttackDistance = 100;
         HitDistance = 15;
 
-        // 2 is Actions.Attack in the enum below.
-        ActionState = 2;
+        ActionState = (int)Actions.Attack;
 
         AiTarget = GameObject.Find("Player");
     }
@@ -558,16 +557,15 @@ public class AI_Backup : MonoBehaviour
                             AlertDistance = 50;
                         }
 
-                        // JumpDirection as numbers: 0 left, 1 up, 2 right.
-                        if (col.gameObject.GetComponent<AI_Point>().JumpDirection == 0)
+                        if (col.gameObject.GetComponent<AI_Point>().JumpDirection == (int)JumpDirection.Left)
                         {
                             unitAction.JumpLeft();
                         }
-                        else if (col.gameObject.GetComponent<AI_Point>().JumpDirection == 1)
+                        else if (col.gameObject.GetComponent<AI_Point>().JumpDirection == (int)JumpDirection.Center)
                         {
                             unitAction.JumpUp();
                         }
-                        else if (col.gameObject.GetComponent<AI_Point>().JumpDirection == 2)
+                        else if (col.gameObject.GetComponent<AI_Point>().JumpDirection == (int)JumpDirection.Right)
                         {
                             unitAction.JumpRight();
                         }

@@ -99,7 +99,7 @@ public class AI_Master : MonoBehaviour {
 
 	/// <summary>
 	/// Only live enemies with UnitState 0 are compared. Units that lose the comparison are set back
-	/// to state 0, and the final winner gets state 1.
+	/// to Guard, and the final winner gets Attack.
 	/// </summary>
 	public void AI_TeamController(){
 		AllUnit = GameObject.FindGameObjectsWithTag ("Unit");
@@ -118,14 +118,14 @@ public class AI_Master : MonoBehaviour {
 					print ("Get New ClosestUnit");
 				}
 				else{
-					unit.GetComponent<AI>().AI_State = 0;
+					unit.GetComponent<AI>().AI_State = (int)AI_States.Guard;
 				}
 			} else {
 				print ("No any ClosestUnit");
 			}
 		}
 		if(ClosestUnit!= null){
-			ClosestUnit.GetComponent<AI>().AI_State = 1;
+			ClosestUnit.GetComponent<AI>().AI_State = (int)AI_States.Attack;
 		}
 		else{
 			print ("No any ClosestUnit");
@@ -137,7 +137,7 @@ public class AI_Master : MonoBehaviour {
 		foreach (GameObject unit in AllUnit) {
 			//活著&&是AI&&戰鬥狀態
 			if(unit.GetComponent<AI>() != null & !unit.GetComponent<UnitAction>().isDown){
-				if(unit.GetComponent<AI>().AI_State == 1){
+				if(unit.GetComponent<AI>().AI_State == (int)AI_States.Attack){
 					attackNum++;
 				}
 			}
@@ -155,9 +155,9 @@ public class AI_Master : MonoBehaviour {
 				//活著&&是AI&&遠戰
 				if(unit.GetComponent<AI>() != null & !unit.GetComponent<UnitAction>().isDown && unit.GetComponent<AI>().UnitState == 1){
 					rangeNum++;
-					// Every live ranged enemy is put in state 2; a new ranged enemy spawns only
+					// Every live ranged enemy is put in Ranged; a new ranged enemy spawns only
 					// when none are alive.
-					unit.GetComponent<AI>().AI_State = 2;
+					unit.GetComponent<AI>().AI_State = (int)AI_States.Ranged;
 				}
 			}
 			Transform bronPoint = rangeNum <= 0 ? FindBronPoint() : null;
